@@ -20,8 +20,7 @@ public class UIStartScene : MonoBehaviour
     Button BackButton;
     private AudioSource BackGroundMusic;
     /// <summary>
-    /// This stays at 1 and is never tied to SoundSlider, so the music plays at full volume on this
-    /// screen.
+    /// Read from SoundSlider every frame and applied to the music.
     /// </summary>
     float SoundVolumn = 1.0f;
 
@@ -52,6 +51,7 @@ public class UIStartScene : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        SoundVolumn = SoundSlider.value;
         BackGroundMusic.volume = SoundVolumn;
 
     }

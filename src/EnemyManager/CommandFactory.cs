@@ -1,3 +1,4 @@
+using PlayerManager;
 using UnityEngine;
 
 namespace EnemyManager
