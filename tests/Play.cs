@@ -12,6 +12,9 @@ static class Play
 {
     public static StringWriter Log;
 
+    /// <summary>A test runs on a pool thread that sleeps while frames are paced: the scripts' Task.Delay timers need others.</summary>
+    static Play() => System.Threading.ThreadPool.SetMinThreads(16, 16);
+
     public static void Start()
     {
         Log = new StringWriter();
@@ -27,6 +30,36 @@ static class Play
         Engine.Run(0.1f);
         return PlayerManager.PlayerManager.Instance;
     }
+
+    /// <summary>MainScene with the waves stopped and their enemies hidden, for the player alone.</summary>
+    public static PlayerManager.PlayerManager Alone()
+    {
+        var player = MainScene();
+        UnityEngine.Object.FindObjectOfType<Wave>().gameObject.SetActive(false);
+        foreach (var enemy in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.CompareTag("Enemy")))
+            enemy.gameObject.SetActive(false);
+        return player;
+    }
+
+    /// <summary>A key or button down for one frame.</summary>
+    public static void Tap(UnityEngine.InputSystem.ButtonControl control)
+    {
+        control.Set(true);
+        Engine.Frame();
+        control.Set(false);
+    }
+
+    public static void Click() => Tap(UnityEngine.InputSystem.Mouse.current.leftButton);
+
+    /// <summary>The cursor at a world point, through the camera's 60 pixels a unit.</summary>
+    public static void Aim(float x, float y) =>
+        UnityEngine.InputSystem.Mouse.current.position.value = new Vector2(960 + x * 60, 540 + (y + 1.5f) * 60);
+
+    public static string[] Sounds() => AudioSource.Played.Select(p => p.clip.name).ToArray();
+
+    /// <summary>The thrown or lying dice in the scene.</summary>
+    public static Rigidbody2D[] Dice() =>
+        UnityEngine.Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.CompareTag("Dice")).ToArray();
 
     public static T Find<T>(string name) where T : Component =>
         UnityEngine.Object.FindObjectsOfType<T>(true).First(c => c.name == name);
