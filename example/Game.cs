@@ -124,7 +124,7 @@ public static class Game
         Obj("Main Camera", null, 0, -1.5f, "MainCamera").AddComponent<Camera>();
         var player = Obj("Player", tag: "Player");
         player.AddComponent<Rigidbody2D>();
-        player.AddComponent<CapsuleCollider2D>().size = new Vector2(0.8f, 1);
+        player.AddComponent<CapsuleCollider2D>().size = new Vector2(1.2f, 1.2f);
         player.AddComponent<Animator>();
         Obj("Body", player);
         Obj("Weapon", player);

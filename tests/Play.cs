@@ -55,6 +55,51 @@ static class Play
     public static void Aim(float x, float y) =>
         UnityEngine.InputSystem.Mouse.current.position.value = new Vector2(960 + x * 60, 540 + (y + 1.5f) * 60);
 
+    /// <summary>An enemy from its prefab, shown at a point.</summary>
+    public static GameObject Spawn(string name, float x, float y)
+    {
+        var enemy = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("EnemyPrefab/" + name));
+        enemy.transform.position = new Vector3(x, y);
+        enemy.SetActive(true);
+        return enemy;
+    }
+
+    /// <summary>A fresh die of that face, made as the game makes them, to be thrown next.</summary>
+    public static void Hold(int face)
+    {
+        var player = PlayerManager.PlayerManager.Instance;
+        player.Link_Dice.AddLast(UnityEngine.Object.Instantiate(player.Dic_Dice[face.ToString()]));
+    }
+
+    /// <summary>Throws the next die at a world point, waits until it lands, then waits out the 0.3 s cooldowns.</summary>
+    public static void Throw(float x, float y)
+    {
+        var die = PlayerManager.PlayerManager.Instance.Link_Dice.Last.Value;
+        Aim(x, y);
+        Click();
+        Until(() => !BackGroundManager.BackGroundManager.Instance.LaunchedDice.Contains(die), 3);
+        Engine.Run(0.35f, paced: true);
+    }
+
+    /// <summary>Runs frames until the condition holds, for at most that many game seconds.</summary>
+    public static bool Until(Func<bool> condition, float seconds, bool paced = false)
+    {
+        for (float t = 0; t < seconds; t += 1 / 60f)
+        {
+            if (condition()) return true;
+            Engine.Run(1 / 60f, paced);
+        }
+        return condition();
+    }
+
+    /// <summary>Makes the next Random.Range(0, 100) fall below 10, as for a G drop.</summary>
+    public static void Lucky()
+    {
+        int seed = 0;
+        do UnityEngine.Random.InitState(++seed); while (UnityEngine.Random.Range(0, 100) >= 10);
+        UnityEngine.Random.InitState(seed);
+    }
+
     public static string[] Sounds() => AudioSource.Played.Select(p => p.clip.name).ToArray();
 
     /// <summary>The thrown or lying dice in the scene.</summary>
