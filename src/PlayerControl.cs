@@ -1,7 +1,8 @@
 using UnityEngine.InputSystem;
 
 /// <summary>
-/// 玩家键位操作：Movement 为 W A S D 合成的归一化二维向量，Attack 为鼠标左键，Skill 为 G 键。
+/// The player's input actions, as Unity's Input System generates them: Movement is W A S D as one
+/// normalised 2D vector, Attack the left mouse button, Skill the G key.
 /// </summary>
 public class PlayerControl
 {

@@ -175,3 +175,31 @@ public class PlayerTests
         Assert.Equal(2, Play.Dice().Length);
     }
 }
+
+/// <summary>The factories' branches: exact axes first, other vectors by the signs of x and y.</summary>
+public class CommandFactoryTests
+{
+    [Theory]
+    [InlineData(0, 0, 0, 0, false)]
+    [InlineData(0, -1, 0, -5, false)]
+    [InlineData(-0.7071f, -0.7071f, -5, -5, true)]
+    [InlineData(0.7071f, -0.7071f, 5, -5, false)]
+    [InlineData(0.5f, 0, 5, -5, false)]
+    public void MoveCommandsSetVelocityAndFacing(float x, float y, float vx, float vy, bool left)
+    {
+        var player = Play.Alone();
+        var body = player.GetComponent<Rigidbody2D>();
+        PlayerManager.CommandFactory.Create_PlayerMovement(new Vector2(x, y)).PlayerMoveExecute(body, 5, player.GetComponent<Animator>());
+        Assert.Equal(new Vector2(vx, vy), body.velocity);
+        Assert.Equal(left ? 180 : 0, player.transform.rotation.eulerAngles.y, 1);
+        Assert.Equal(x != 0 || y != 0, player.GetComponent<Animator>().GetBool("IsMove"));
+    }
+
+    [Fact]
+    public void PartialTiltOnOneAxisAndUnknownAttackModesGiveNoCommand()
+    {
+        Assert.Null(PlayerManager.CommandFactory.Create_PlayerMovement(new Vector2(0, 0.5f)));
+        Assert.Null(PlayerManager.CommandFactory.Create_PlayerAttack("Unknown"));
+        Assert.IsType<PlayerAttack.PlayerSkillAttack>(PlayerManager.CommandFactory.Create_PlayerAttack("SkillAttack"));
+    }
+}

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace UIManager
 {
     /// <summary>
-    /// UI面板栈。Push 与 Pop 调用 BasePanel 的钩子；面板物体按 UIType.Path 加载一次后以 UIType.Name 缓存，
-    /// 出栈时只隐藏，不销毁。
+    /// Stack of open panels. Push and Pop call the BasePanel hooks. A panel's object is loaded once from
+    /// UIType.Path, cached by UIType.Name, and only hidden when popped, never destroyed.
     /// </summary>
     public class UIManager
     {
@@ -29,7 +29,7 @@ namespace UIManager
         }
 
         /// <summary>
-        /// 打开面板：栈顶面板只执行UIOnDisable，不隐藏
+        /// The panel below only gets UIOnDisable; it stays shown.
         /// </summary>
         public void Push(BasePanel basePanel)
         {
@@ -62,7 +62,7 @@ namespace UIManager
         }
 
         /// <summary>
-        /// 关闭面板：isClear 为 true 时关闭全部面板并清空缓存
+        /// With isClear, every panel is closed through UIOnDestroy and the cache is emptied.
         /// </summary>
         public void Pop(bool isClear)
         {
