@@ -47,12 +47,10 @@ namespace UnityEngine.InputSystem
     {
         readonly string _binding;
         readonly Dictionary<string, string> _parts = new Dictionary<string, string>();
-        public string name { get; }
         public bool enabled { get; private set; }
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
         {
-            this.name = name;
             _binding = binding;
         }
 

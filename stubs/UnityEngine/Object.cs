@@ -119,7 +119,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         internal override bool destroyed => gameObject._destroyed;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
