@@ -26,6 +26,14 @@ public static class Game
         return false;
     }
 
+    /// <summary>A key or button down for one frame.</summary>
+    public static void Tap(UnityEngine.InputSystem.ButtonControl control)
+    {
+        control.Set(true);
+        Engine.Frame();
+        control.Set(false);
+    }
+
     static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, string tag = "Untagged")
     {
         var go = new GameObject(name) { tag = tag };

@@ -33,8 +33,8 @@ static class Program
         {
             case "press" when Key(w): Keyboard.current[w[1]].Set(true); return true;
             case "release" when Key(w): Keyboard.current[w[1]].Set(false); return true;
-            case "tap" when Key(w): Press(Keyboard.current[w[1]]); return true;
-            case "click" when w.Length == 1: Press(Mouse.current.leftButton); return true;
+            case "tap" when Key(w): Game.Tap(Keyboard.current[w[1]]); return true;
+            case "click" when w.Length == 1: Game.Tap(Mouse.current.leftButton); return true;
             case "mouse" when w.Length == 3 && Number(w[1], out x) && Number(w[2], out y):
                 Mouse.current.position.value = new Vector2(x, y);
                 return true;
@@ -50,14 +50,6 @@ static class Program
                 return true;
         }
         return false;
-    }
-
-    /// <summary>Down for one frame.</summary>
-    static void Press(ButtonControl control)
-    {
-        control.Set(true);
-        Engine.Frame();
-        control.Set(false);
     }
 
     static void Show()

@@ -41,15 +41,7 @@ static class Play
         return player;
     }
 
-    /// <summary>A key or button down for one frame.</summary>
-    public static void Tap(UnityEngine.InputSystem.ButtonControl control)
-    {
-        control.Set(true);
-        Engine.Frame();
-        control.Set(false);
-    }
-
-    public static void Click() => Tap(UnityEngine.InputSystem.Mouse.current.leftButton);
+    public static void Click() => Game.Tap(UnityEngine.InputSystem.Mouse.current.leftButton);
 
     /// <summary>The cursor at a world point, through the camera's 60 pixels a unit.</summary>
     public static void Aim(float x, float y) =>

@@ -149,12 +149,12 @@ public class PlayerTests
     public void GSpendsAChargeForFiveSecondsOfSpreadShots()
     {
         var player = Play.Alone();
-        Play.Tap(Keys["g"]);
+        Game.Tap(Keys["g"]);
         Assert.DoesNotContain("UsingSkill(G)", Play.Sounds());
 
         player.RemainingSkillCount = 1;
         Play.Aim(4, 0);
-        Play.Tap(Keys["g"]);
+        Game.Tap(Keys["g"]);
         Assert.Equal(0, player.RemainingSkillCount);
         Assert.Contains("UsingSkill(G)", Play.Sounds());
         Play.Click();
