@@ -109,7 +109,7 @@ public class EnemyTests
         Assert.Contains(new Vector2(0, 6), first);
         Engine.Run(1);
         Assert.Equal(9, Player.HP);
-        Assert.Contains(Active("005Bullet"), b => b.velocity == new Vector2(-4.24f, 4.24f) || b.velocity.x < -4.2f && b.velocity.y > 4.2f);
+        Assert.Contains(Active("005Bullet"), b => b.velocity.x < -4.2f && b.velocity.y > 4.2f);
 
         Play.Hold(4);
         Play.Throw(5, 0);

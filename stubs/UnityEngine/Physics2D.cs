@@ -87,11 +87,12 @@ namespace UnityEngine
             foreach (var body in Engine.Components<Rigidbody2D>())
                 if (body.gameObject.activeInHierarchy) body.transform.position += (Vector3)(body.velocity * dt);
             var all = Colliders().OrderBy(c => c.id).ToArray();
+            var bodies = all.Select(c => c.attachedRigidbody).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
-                    Rigidbody2D a = all[i].attachedRigidbody, b = all[j].attachedRigidbody;
+                    Rigidbody2D a = bodies[i], b = bodies[j];
                     if ((a is null && b is null) || ReferenceEquals(a, b)) continue;
                     if (all[i].Touches(all[j])) now.Add((all[i], all[j]));
                 }
