@@ -35,7 +35,7 @@ public class HudTests
         Assert.Equal("0/10", Label("bulletAmount").text);
 
         Bar("soundSlider").value = 0.3f;
-        Engine.Run(0.4f, paced: true);
+        Engine.Run(0.7f, paced: true);
         AudioSource.Played.Clear();
         Play.Click();
         Assert.Equal(0.3f, Background.SoundVolumn);

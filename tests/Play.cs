@@ -63,13 +63,18 @@ static class Play
         player.Link_Dice.AddLast(UnityEngine.Object.Instantiate(player.Dic_Dice[face.ToString()]));
     }
 
-    /// <summary>Throws the next die at a world point, waits until it lands, then waits out the 0.3 s cooldowns.</summary>
+    /// <summary>
+    /// Throws the next die at a world point, waits until it lands, then waits out the 0.3 s real-time cooldowns
+    /// (the player's and the hit enemy's) with a clear margin: 0.65 s of real time, but only 0.35 s of game time,
+    /// so that a death's 0.5 s clip event has not yet fired.
+    /// </summary>
     public static void Throw(float x, float y)
     {
         var die = PlayerManager.PlayerManager.Instance.Link_Dice.Last.Value;
         Aim(x, y);
         Click();
         Until(() => !BackGroundManager.BackGroundManager.Instance.LaunchedDice.Contains(die), 3);
+        System.Threading.Thread.Sleep(300);
         Engine.Run(0.35f, paced: true);
     }
 

@@ -67,11 +67,11 @@ public class PlayerTests
         Assert.Equal(10, last.velocity.magnitude, 3);
         Assert.True(last.velocity.y > 9.9f);
 
-        Engine.Run(0.4f, paced: true);
+        Engine.Run(0.7f, paced: true);
         Play.Click();
         Assert.Equal(8, player.Link_Dice.Count);
 
-        Engine.Run(0.4f, paced: true);
+        Engine.Run(0.7f, paced: true);
         player.Link_Dice.Clear();
         AudioSource.Played.Clear();
         int thrown = Play.Dice().Length;
@@ -168,7 +168,8 @@ public class PlayerTests
 
         Engine.Run(1.5f);
         Assert.Single(Play.Dice());
-        Engine.Run(5, paced: true);
+        // The skill's 5 s is a real-time Task.Delay from the G press: wait past it with a clear margin.
+        Engine.Run(6, paced: true);
         Play.Aim(0, 4);
         Play.Click();
         Engine.Run(0.1f);
