@@ -198,9 +198,9 @@ public class Enemy_1 : MonoBehaviour
             Debug.Log("中3" + _ColliderOne.enabled);
             if (timer >= 1.5f)
                 break;
-            // timer grows at 1/1.5 per second and alpha uses timer/1.5, so alpha reaches 1 at
-            // timer 1.5. The loop then exits after about 2.25 s in real time.
-            timer += Time.deltaTime / 1.5f;
+            // timer counts seconds and alpha uses timer/1.5, so alpha reaches 1 at timer 1.5,
+            // when the loop exits.
+            timer += Time.deltaTime;
             Debug.Log("中4" + _ColliderOne.enabled);
             float alpha = Mathf.SmoothStep(0f, 1f, timer / 1.5f);
             Debug.Log("中5" + _ColliderOne.enabled);

@@ -191,8 +191,9 @@ public class Enemy_2 : MonoBehaviour
                 }
             }
         }
-        // Deactivating the enemy stops CheckBullet, so bullets still in flight keep moving without
-        // hit checks.
+        // Deactivating the enemy stops CheckBullet, so the bullets still in flight go back to the
+        // pool.
+        foreach (var item in _List_Bullet) item.gameObject.SetActive(false);
         gameObject.SetActive(false);
     }
     private static Vector3 targetPositionDifference = new Vector3(0, 2);
@@ -208,11 +209,10 @@ public class Enemy_2 : MonoBehaviour
         float timer = 0.0f;
         Color startColor = _EnemySpriteRenderer.color;
         this._EnemySpriteRenderer.color = new Color(startColor.r, startColor.g, startColor.b, 0f);
-        // With the double division by 1.5, the fade takes about 2.25 s, and alpha hits 1 exactly
-        // as the loop ends.
+        // The fade takes 1.5 s, and alpha hits 1 exactly as the loop ends.
         while (timer < 1.5f)
         {
-            timer += Time.deltaTime / 1.5f;
+            timer += Time.deltaTime;
             float alpha = Mathf.SmoothStep(0f, 1f, timer / 1.5f);
             this._EnemySpriteRenderer.color = new Color(startColor.r, startColor.g, startColor.b, alpha);
             yield return null;

@@ -149,10 +149,10 @@ public class Enemy_3 : MonoBehaviour
         float timer = 0.0f;
         Color startColor = _EnemySpriteRenderer.color;
         this._EnemySpriteRenderer.color = new Color(startColor.r, startColor.g, startColor.b, 0f);
-        // Same timing as the other enemies: about 2.25 s to full opacity.
+        // Same timing as the other enemies: 1.5 s to full opacity.
         while (timer < 1.5f)
         {
-            timer += Time.deltaTime / 1.5f;
+            timer += Time.deltaTime;
             float alpha = Mathf.SmoothStep(0f, 1f, timer / 1.5f);
             this._EnemySpriteRenderer.color = new Color(startColor.r, startColor.g, startColor.b, alpha);
             yield return null;

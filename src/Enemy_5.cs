@@ -204,6 +204,8 @@ public class Enemy_5 : MonoBehaviour
                 }
             }
         }
+        // CheckBullet stops with this object, so the bullets still in flight go back to the pool.
+        foreach (var item in _List_Bullet) item.gameObject.SetActive(false);
         gameObject.SetActive(false);
     }
     private static Vector3 targetPositionDifference = new Vector3(0, 2);
@@ -219,7 +221,7 @@ public class Enemy_5 : MonoBehaviour
         this._EnemySpriteRenderer.color = new Color(startColor.r, startColor.g, startColor.b, 0f);
         while (timer < 1.5f)
         {
-            timer += Time.deltaTime / 1.5f;
+            timer += Time.deltaTime;
             float alpha = Mathf.SmoothStep(0f, 1f, timer / 1.5f);
             this._EnemySpriteRenderer.color = new Color(startColor.r, startColor.g, startColor.b, alpha);
             yield return null;

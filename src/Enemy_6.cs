@@ -134,6 +134,8 @@ public class Enemy_6 : MonoBehaviour
             }
         }
 
+        // Hiding this object stops EnemyNormalAttack, so a strike effect still shown is hidden too.
+        foreach (var Object in _List_Attack) Object.SetActive(false);
         // Runs after any dice spawn so the drop position is read while this object is still
         // placed.
         gameObject.SetActive(false);
@@ -164,9 +166,9 @@ public class Enemy_6 : MonoBehaviour
         // Lerp動畫
         while (timer < duration)
         {
-            // Timer advances by deltaTime/duration and is then divided by duration again, so the
-            // fade runs about duration squared seconds (1.5 × 1.5 = 2.25 s), not 1.5 s.
-            timer += Time.deltaTime / duration;
+            // Timer counts seconds and is divided by duration once, so the fade runs for duration
+            // (1.5 s).
+            timer += Time.deltaTime;
             float alpha = Mathf.SmoothStep(0f, 1f, timer / duration);
 
             _EnemySpriteRenderer.color = new Color(startColor.r, startColor.g, startColor.b, alpha);

@@ -198,8 +198,11 @@ public class Enemy_7 : MonoBehaviour
             _IsDead = true;
             _EnemyRigidbody2D.velocity = Vector2.zero;
             StopAllCoroutines();
-            // StopAllCoroutines also stops any bomb explosion or effect still running, leaving
-            // those objects active.
+            // StopAllCoroutines also stops any bomb explosion or effect still running, so their
+            // objects are hidden here.
+            foreach (Rigidbody2D Object in _List_Bomb) Object.gameObject.SetActive(false);
+            foreach (GameObject Object in _List_WarningArea) Object.SetActive(false);
+            foreach (Animator Object in _SpecialEffects) Object.gameObject.SetActive(false);
             _EnemyAnimator.SetTrigger("Death2");
         }
         else if (_HP <= 10)
@@ -232,9 +235,10 @@ public class Enemy_7 : MonoBehaviour
     {
         _IsBullet = true;
 
-        // Waits until the bomb comes within 0.1 of its warning area; if it never arrives,
-        // _IsBullet stays true and no later bomb is watched.
-        while (Vector3.Distance(rigidbody2D.transform.position, WarningArea.transform.position) > 0.1f)
+        // Waits until the bomb comes within 0.1 of its warning area, or has passed it or stopped
+        // short of it in a frame.
+        while (Vector3.Distance(rigidbody2D.transform.position, WarningArea.transform.position) > 0.1f
+            && Vector2.Dot(rigidbody2D.velocity, WarningArea.transform.position - rigidbody2D.transform.position) > 0)
         {
             yield return null;
         }
@@ -397,8 +401,8 @@ public class Enemy_7 : MonoBehaviour
 
         while (timer < duration)
         {
-            // Same squared timing as the other fade: about 2.25 s for duration 1.5.
-            timer += Time.deltaTime / duration;
+            // Same timing as the other fades: 1.5 s for duration 1.5.
+            timer += Time.deltaTime;
             float alpha = Mathf.SmoothStep(0f, 1f, timer / duration);
 
             _EnemySpriteRenderer.color = new Color(startColor.r, startColor.g, startColor.b, alpha);

@@ -22,6 +22,9 @@ public class Enemy_Entourage : MonoBehaviour
 
     private bool _IsAttack = true;
 
+    // Set by Death, so the end of a contact cooldown does not wake a dying minion.
+    private bool _IsDead;
+
     #endregion
 
 
@@ -79,7 +82,8 @@ public class Enemy_Entourage : MonoBehaviour
         _EnemyRigidbody2D.velocity = Vector2.zero;
         PlayerManager.PlayerManager.Instance.HP--;
         await Task.Delay(millisecondsDelay);
-        _IsAttack = false;
+        if (_IsDead == false)
+            _IsAttack = false;
     }
 
 
@@ -102,8 +106,8 @@ public class Enemy_Entourage : MonoBehaviour
 
         while (timer < duration)
         {
-            // Fade takes about 2.25 s because the timer is divided by duration twice.
-            timer += Time.deltaTime / duration;
+            // The fade takes duration, 1.5 s.
+            timer += Time.deltaTime;
             float alpha = Mathf.SmoothStep(0f, 1f, timer / duration);
 
             _EnemySpriteRenderer.color = new Color(startColor.r, startColor.g, startColor.b, alpha);
@@ -123,6 +127,7 @@ public class Enemy_Entourage : MonoBehaviour
     private IEnumerator Death()
     {
         // Stops chasing and further player damage during the 0.5 s death delay.
+        _IsDead = true;
         _IsAttack = true;
         _EnemyRigidbody2D.velocity = Vector2.zero;
         // 死亡動畫延遲

@@ -39,8 +39,10 @@ public class UIStartScene : MonoBehaviour
         SoundSlider = transform.Find("SoundSlider").GetComponent<Slider>();
 
         InstructionBg = transform.Find("InstructionBg").gameObject;
-        // The instruction panel is hidden through alpha only, so it stays active in the hierarchy.
+        // The instruction panel is hidden through alpha, and blocksRaycasts keeps the hidden panel
+        // from taking clicks; it stays active in the hierarchy.
         InstructionBg.GetComponent<CanvasGroup>().alpha = 0;
+        InstructionBg.GetComponent<CanvasGroup>().blocksRaycasts = false;
         EnterButton = InstructionBg.transform.Find("EnterButton").GetComponent<Button>();
         // Enter on the instruction panel starts the game, the same as the Start button.
         EnterButton.onClick.AddListener(OnClickStartButton);
@@ -63,6 +65,7 @@ public class UIStartScene : MonoBehaviour
     void OnClickInstructionButton()
     {
         InstructionBg.GetComponent<CanvasGroup>().alpha = 1;
+        InstructionBg.GetComponent<CanvasGroup>().blocksRaycasts = true;
     }
     void OnClickQuitButton()
     {
@@ -71,6 +74,7 @@ public class UIStartScene : MonoBehaviour
     void OnClickBackButton()
     {
         InstructionBg.GetComponent<CanvasGroup>().alpha = 0;
+        InstructionBg.GetComponent<CanvasGroup>().blocksRaycasts = false;
     }
 
 }

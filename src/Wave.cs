@@ -81,8 +81,7 @@ public class Wave : MonoBehaviour
 
 
         // The running sums of the counts pick the entry for index i, so entries spawn in list
-        // order. Only the first five entries are ever read, and every branch indexes all earlier
-        // entries.
+        // order. Up to six entries are read, and every branch indexes all earlier entries.
         for (int i = 0; i < generateCount; i++)
         {
             if (i < ListVector2[0].y)
@@ -144,6 +143,19 @@ public class Wave : MonoBehaviour
             else if (i < ListVector2[0].y + ListVector2[1].y + ListVector2[2].y + ListVector2[3].y + ListVector2[4].y)
             {
                 var tempObject = Instantiate(Resources.Load<GameObject>("EnemyPrefab/Enemy_" + ListVector2[4].x));
+                if (!ChangeStatu)
+                {
+                    tempObject.transform.position = _List_GenerateLocation[UnityEngine.Random.Range(0, 4)];
+                }
+                else
+                {
+                    tempObject.transform.position = new Vector2(UnityEngine.Random.Range(-14f, 14f), UnityEngine.Random.Range(-7f, 4f));
+                }
+                _List_Enemy.Add(tempObject);
+            }
+            else if (i < ListVector2[0].y + ListVector2[1].y + ListVector2[2].y + ListVector2[3].y + ListVector2[4].y + ListVector2[5].y)
+            {
+                var tempObject = Instantiate(Resources.Load<GameObject>("EnemyPrefab/Enemy_" + ListVector2[5].x));
                 if (!ChangeStatu)
                 {
                     tempObject.transform.position = _List_GenerateLocation[UnityEngine.Random.Range(0, 4)];

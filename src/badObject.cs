@@ -10,6 +10,8 @@ using UnityEngine.SceneManagement;
 public class badObject : MonoBehaviour
 {
     private Scene scene;
+    // Set on the first floor contact, which alone scores.
+    private bool landed;
     // Start is called before the first frame update
     void Start()
     {
@@ -29,11 +31,12 @@ public class badObject : MonoBehaviour
         {
             PlayerScript.Health -= 25;
         }
-        if (Coll.gameObject.tag == "floor")
+        if (Coll.gameObject.tag == "floor" && !landed)
         {
+            landed = true;
             scoreManager.Score++;
-            // Destroy is delayed 2 seconds, so further floor contacts in that window add more
-            // points.
+            // Destroy is delayed 2 seconds; landed keeps further floor contacts in that window
+            // from adding more points.
             StartCoroutine(wait());
         }
       

@@ -38,7 +38,7 @@ public class EnemyTests
         KillAndDrop(enemy, 1);
 
         var charger = Play.Spawn("Enemy_1", 3, 0);
-        Engine.Run(2.5f);
+        Engine.Run(1.75f);
         Assert.True(charger.GetComponent<Animator>().GetBool("IsAttack"));
         Engine.Run(0.5f);
         Assert.Equal(8, charger.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
@@ -100,7 +100,7 @@ public class EnemyTests
     {
         Play.Alone();
         var enemy = Play.Spawn("Enemy_5", 5, 0);
-        Engine.Run(2.3f);
+        Engine.Run(1.55f);
         Assert.Equal(Vector2.zero, enemy.GetComponent<Rigidbody2D>().velocity);
         Engine.Run(1.1f);
         var first = Active("005Bullet").Select(b => b.velocity).ToArray();
@@ -114,7 +114,12 @@ public class EnemyTests
         Play.Hold(4);
         Play.Throw(5, 0);
         Assert.True(enemy.activeSelf);
+
+        // Out of the bullets' lines, it kills the enemy while a left-going bullet is still in flight.
+        Player.transform.position = new Vector3(0, 3);
+        Assert.True(Play.Until(() => Active("005Bullet").Any(b => b.velocity == new Vector2(-6, 0) && b.transform.position.x > 4), 7));
         KillAndDrop(enemy, 1);
+        Assert.Empty(Active("005Bullet"));
     }
 
     [Fact]
@@ -122,7 +127,7 @@ public class EnemyTests
     {
         Play.Alone();
         var enemy = Play.Spawn("Enemy_6", 6, 0);
-        Engine.Run(2.4f);
+        Engine.Run(1.65f);
         var strike = Object.FindObjectsOfType<Transform>().Single(t => t.name == "Attack006(Clone)");
         Assert.Equal(new Vector2(0, -0.4f), (Vector2)strike.position);
         Assert.Equal(3, Active("Entourage").Length);
@@ -184,5 +189,18 @@ public class EnemyTests
             Play.Throw(enemy.transform.position.x, enemy.transform.position.y);
         }
         Assert.True(Play.Until(() => !enemy.activeSelf, 0.6f));
+    }
+
+    [Fact]
+    public void Enemy7BombStoppedShortOfItsMarkerStillExplodesThere()
+    {
+        Play.Alone();
+        Play.Spawn("Enemy_7", 5, 0);
+        Assert.True(Play.Until(() => Active("007Bullet").Length == 1, 3));
+        var bomb = Active("007Bullet")[0];
+        bomb.velocity = Vector2.zero;
+        Engine.Run(1.5f);
+        Assert.False(bomb.gameObject.activeSelf);
+        Assert.Equal(9, Player.HP);
     }
 }

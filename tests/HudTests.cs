@@ -77,6 +77,8 @@ public class HudTests
         Game.Click("exitBtn");
         Engine.Frame();
         Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
+        Assert.True(UIManager.SceneControl.Instance.Dic_Scene.ContainsKey("StartScene"));
+        Assert.Same(UIManager.UIRoot.Instance.UIManager, UIManager.UIManager.Instance);
     }
 
     [Fact]

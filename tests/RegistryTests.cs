@@ -12,6 +12,7 @@ public class RegistryTests
         Play.MainScene();
         var falling = UnityEngine.Object.FindObjectOfType<badObject>();
         Assert.True(Play.Until(() => scoreManager.Score == score + 1, 1));
+        falling.transform.position = new Vector3(0, -9.8f);
         Engine.Run(1.9f);
         Assert.True(falling != null);
         Engine.Run(0.2f);

@@ -23,10 +23,12 @@ public class StartSceneTests
         Play.Start();
         var panel = Play.Find<CanvasGroup>("InstructionBg");
         Assert.Equal(0, panel.alpha);
+        Assert.False(Game.Click("EnterButton"));
         Game.Click("InstructionButton");
         Assert.Equal(1, panel.alpha);
         Game.Click("BackButton");
         Assert.Equal(0, panel.alpha);
+        Assert.False(Game.Click("EnterButton"));
         Game.Click("InstructionButton");
         Game.Click("EnterButton");
         Engine.Run(0.1f);

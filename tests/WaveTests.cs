@@ -8,7 +8,7 @@ public class WaveTests
 {
     static readonly Vector2[] FixedPoints = { new Vector2(-11, 2), new Vector2(10, 2), new Vector2(-11, -5), new Vector2(10, -5) };
 
-    /// <summary>MainScene's waves, hiding each enemy as it is shown, until the last wave is cleared: 209 enemies.</summary>
+    /// <summary>MainScene's waves, hiding each enemy as it is shown, until the last wave is cleared: 212 enemies.</summary>
     [Fact]
     public void EveryWaveShowsItsEnemiesOneASecondThenTheWinShows()
     {
@@ -27,7 +27,7 @@ public class WaveTests
         }, 400);
 
         Assert.True(Wave.isGameOver);
-        Assert.Equal(209, shown.Count);
+        Assert.Equal(212, shown.Count);
         Assert.All(shown, s => Assert.True(s.marked));
         Assert.Equal(Enumerable.Repeat("Enemy_1(Clone)", 4), shown.Take(4).Select(s => s.name));
         for (int i = 2; i < 4; i++) Assert.Equal(1, shown[i].time - shown[i - 1].time, 1);
@@ -38,7 +38,8 @@ public class WaveTests
         var late = shown.Skip(120).ToArray();
         Assert.Contains(late, s => !FixedPoints.Contains(s.at));
         Assert.All(late, s => Assert.True(Math.Abs(s.at.x) <= 14 && s.at.y >= -7 && s.at.y <= 4));
-        Assert.Equal("Enemy_7(Clone)", shown[206].name);
+        Assert.All(shown.Skip(206).Take(3), s => Assert.Equal("Enemy_6(Clone)", s.name));
+        Assert.Equal("Enemy_7(Clone)", shown[209].name);
 
         Engine.Run(0.1f);
         Assert.True(Play.Find("youWin").activeInHierarchy);

@@ -52,13 +52,12 @@ namespace UIManager
 
         private void InitializeComponents() 
         {
-            _UIManager = (new UIManager());
-            _SceneControl = new SceneControl();
-
             if(_Instance == null) 
             {
                 _Instance = this;
-                
+                // Only the kept root makes the managers, so a duplicate leaves the global ones alone.
+                _UIManager = (new UIManager());
+                _SceneControl = new SceneControl();
             }// 当单例对象为空时，执行if代码块
             else {
                 // Destroy takes effect at the end of the frame, not immediately.

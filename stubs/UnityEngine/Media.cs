@@ -121,5 +121,6 @@ namespace UnityEngine
     {
         public float alpha = 1;
         public bool interactable = true;
+        public bool blocksRaycasts = true;
     }
 }

@@ -23,12 +23,12 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>The host's click: it reaches an active button with no non-interactable CanvasGroup above it.</summary>
+        /// <summary>The host's click: it reaches an active button with no CanvasGroup above it that is not interactable or lets rays through.</summary>
         internal bool Click()
         {
             if (!isActiveAndEnabled) return false;
             for (var t = transform; t != null; t = t.parent)
-                if (t.GetComponent<CanvasGroup>() is CanvasGroup group && !group.interactable) return false;
+                if (t.GetComponent<CanvasGroup>() is CanvasGroup group && (!group.interactable || !group.blocksRaycasts)) return false;
             onClick.Invoke();
             return true;
         }
