@@ -185,8 +185,8 @@ public class Enemy_1 : MonoBehaviour
         _ColliderOne.enabled = false;
         Debug.Log("后1:" + _ColliderOne.enabled);
 
-        BoxCollider2D _ColliderTwo_A= this.GetComponent<BoxCollider2D>();
-        _ColliderTwo_A.enabled = false;
+        BoxCollider2D _ColliderTwo= this.GetComponent<BoxCollider2D>();
+        _ColliderTwo.enabled = false;
         Debug.Log("中1" + _ColliderOne.enabled);
         _IsDead = true;
         float timer = 0.0f;
@@ -211,7 +211,7 @@ public class Enemy_1 : MonoBehaviour
         }
         Debug.Log("先2:" + _ColliderOne.enabled);
         _ColliderOne.enabled = true;
-        _ColliderTwo_A.enabled = true;
+        _ColliderTwo.enabled = true;
         Debug.Log("后2:" + _ColliderOne.enabled);
         // The original colour, including its alpha, is restored after the fade.
         _EnemySpriteRenderer.color = startColor;

@@ -144,7 +144,7 @@ public class Enemy_5 : MonoBehaviour
         // The rotation keeps building: the nth bullet adds n more quarter turns. The totals are 0,
         // 1, 3 and 6 quarter turns, which give 0°, 90°, 270° and 180°, so the four bullets go in
         // four distinct directions.
-        int _InfoCount = 0;
+        int _FiredCount = 0;
         Quaternion _DirectionDeviation = Quaternion.identity;
         foreach (var item in _List_Bullet)
         {
@@ -152,17 +152,17 @@ public class Enemy_5 : MonoBehaviour
             {
                 item.transform.position = transform.position;
                 item.gameObject.SetActive(true);
-                for (int i = 0; i < _InfoCount; i++)
+                for (int i = 0; i < _FiredCount; i++)
                 {
                     _DirectionDeviation *= RotationDeviation;
                 }
                 // The diagonal directions come out as NE, NW, SE and SW at 6 units/s.
                 item.velocity = _DirectionDeviation * Direction45D * 6;
-                _InfoCount++;
+                _FiredCount++;
             }
             // This stops once four bullets are fired. If the pool runs out first, the loop just
             // ends.
-            if (_InfoCount >= 4)
+            if (_FiredCount >= 4)
                 return;
         }
     }
@@ -170,7 +170,7 @@ public class Enemy_5 : MonoBehaviour
     private void AnimationEventAttackOne()
     {
         // Same build-up as pattern two, starting from straight up: up, left, right and down.
-        int _InfoCount = 0;
+        int _FiredCount = 0;
         Quaternion _DirectionDeviation = Quaternion.identity;
         foreach (var item in _List_Bullet)
         {
@@ -178,14 +178,14 @@ public class Enemy_5 : MonoBehaviour
             {
                 item.transform.position = transform.position;
                 item.gameObject.SetActive(true);
-                for (int i = 0; i < _InfoCount; i++)
+                for (int i = 0; i < _FiredCount; i++)
                 {
                     _DirectionDeviation *= RotationDeviation;
                 }
                 item.velocity = _DirectionDeviation * Vector2.up * 6;
-                _InfoCount++;
+                _FiredCount++;
             }
-            if (_InfoCount >= 4)
+            if (_FiredCount >= 4)
                 return;
         }
     }
@@ -213,8 +213,8 @@ public class Enemy_5 : MonoBehaviour
     {
         BoxCollider2D _ColliderOne = transform.GetChild(0).GetComponent<BoxCollider2D>();
         _ColliderOne.enabled = false;
-        BoxCollider2D _ColliderTwo_A = this.GetComponent<BoxCollider2D>();
-        _ColliderTwo_A.enabled = false;
+        BoxCollider2D _ColliderTwo = this.GetComponent<BoxCollider2D>();
+        _ColliderTwo.enabled = false;
         _IsDead = true;
         float timer = 0.0f;
         Color startColor = _EnemySpriteRenderer.color;
@@ -227,7 +227,7 @@ public class Enemy_5 : MonoBehaviour
             yield return null;
         }
         _ColliderOne.enabled = true;
-        _ColliderTwo_A.enabled = true;
+        _ColliderTwo.enabled = true;
         _EnemySpriteRenderer.color = startColor;
         _IsDead = false;
     }

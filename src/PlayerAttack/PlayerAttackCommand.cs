@@ -11,7 +11,7 @@ namespace PlayerAttack
     public struct PlayerNormalAttack : IAttackCommand
     {
         static string _AudioName_Shoot = "AudioClips/Shooting";
-        public async void PlayerAttackExeCute(Animator PlayerAnimator)
+        public async void PlayerAttackExecute(Animator PlayerAnimator)
         {
             PlayerManager.PlayerManager.Instance.IsAttack = true;
             await AttackInterval(300);
@@ -45,7 +45,7 @@ namespace PlayerAttack
     /// </summary>
     public struct PlayerSkillAttack : IAttackCommand
     {
-        public async void PlayerAttackExeCute(Animator PlayerAnimator)
+        public async void PlayerAttackExecute(Animator PlayerAnimator)
         {
             PlayerManager.PlayerManager.Instance.IsAttack = true;
             PlayerManager.PlayerManager.Instance.IsReleaseSkills = true;

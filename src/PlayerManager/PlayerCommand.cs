@@ -20,7 +20,7 @@ namespace PlayerManager
         /// Implementations read the player singleton and the last held die, so Link_Dice must not
         /// be empty.
         /// </summary>
-        void PlayerAttackExeCute(Animator PlayerAnimator);
+        void PlayerAttackExecute(Animator PlayerAnimator);
     }
 
 }

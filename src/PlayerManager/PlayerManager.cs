@@ -203,7 +203,7 @@ namespace PlayerManager
 
                     _PlayerAttackCommand = CommandFactory.Create_PlayerAttack(_AttackMode); // 创建攻击指令的实例
 
-                    _PlayerAttackCommand?.PlayerAttackExeCute(_PlayerAnimator);// 攻击执行
+                    _PlayerAttackCommand?.PlayerAttackExecute(_PlayerAnimator);// 攻击执行
 
                 }
 
