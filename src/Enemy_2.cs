@@ -43,8 +43,7 @@ public class Enemy_2 : MonoBehaviour
         {
             // The prefab must exist under Resources/BulletPrefab and carry a Rigidbody2D, or this
             // throws.
-            Rigidbody2D _Bullet = Instantiate(Resources.Load("BulletPrefab/002Bullet") as GameObject).GetComponent<Rigidbody2D>();
-            _List_Bullet.Add(_Bullet);
+            _List_Bullet.Add(Instantiate(Resources.Load("BulletPrefab/002Bullet") as GameObject).GetComponent<Rigidbody2D>());
         }
         StartCoroutine(EnemyAppear());
     }
@@ -143,8 +142,7 @@ public class Enemy_2 : MonoBehaviour
         // Damage is the single character at index 5 of the dice's name; for example, "Dice_3"
         // gives 3. A shorter name throws IndexOutOfRangeException, and a non-digit throws
         // FormatException.
-        int _IndexName = int.Parse(other.name[5].ToString());
-        this._HP -= _IndexName;
+        this._HP -= int.Parse(other.name[5].ToString());
         await Task.Delay(millisecondsDelay);
         _ISAttacked = false;
     }

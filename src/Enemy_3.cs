@@ -98,8 +98,7 @@ public class Enemy_3 : MonoBehaviour
         _ISAttacked = true;
         // Damage comes from the digit at index 5 of the dice name; for example, "Dice_2" gives 2.
         // A shorter or non-digit name throws.
-        int _IndexName = int.Parse(other.name[5].ToString());
-        this._HP -= _IndexName;
+        this._HP -= int.Parse(other.name[5].ToString());
         await Task.Delay(millisecondsDelay);
         _ISAttacked = false;
     }

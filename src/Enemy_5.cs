@@ -46,8 +46,7 @@ public class Enemy_5 : MonoBehaviour
         // 新增：创建五十个子弹
         for (int i = 0; i < 50; i++)
         {
-            Rigidbody2D _Bullet = Instantiate(Resources.Load("BulletPrefab/005Bullet") as GameObject).GetComponent<Rigidbody2D>();
-            _List_Bullet.Add(_Bullet);
+            _List_Bullet.Add(Instantiate(Resources.Load("BulletPrefab/005Bullet") as GameObject).GetComponent<Rigidbody2D>());
         }
         StartCoroutine(EnemyAppear());
     }
@@ -133,8 +132,7 @@ public class Enemy_5 : MonoBehaviour
         _ISAttacked = true;
         // The digit at index 5 of the dice name is the damage; a name too short or not a digit
         // there throws.
-        int _IndexName = int.Parse(other.name[5].ToString());
-        this._HP -= _IndexName;
+        this._HP -= int.Parse(other.name[5].ToString());
         await Task.Delay(millisecondsDelay);
         _ISAttacked = false;
     }

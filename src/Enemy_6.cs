@@ -60,8 +60,7 @@ public class Enemy_6 : MonoBehaviour
         {
             // Pool of five strike effects reused by EnemyNormalAttack; they are never destroyed
             // here.
-            GameObject Attack006 = Instantiate(Resources.Load("EnemyPrefab/Attack006") as GameObject);
-            _List_Attack.Add(Attack006);
+            _List_Attack.Add(Instantiate(Resources.Load("EnemyPrefab/Attack006") as GameObject));
         }
         // 進場的動畫特效
         StartCoroutine(EnemyAppear());
@@ -102,8 +101,7 @@ public class Enemy_6 : MonoBehaviour
         _ISAttacked = true;
         // Takes the digit at index 5 of the dice object's name as the damage, so a dice named with
         // a digit sixth, e.g. "Dice_4", deals 4; a shorter name or a non-digit there throws.
-        int result = int.Parse(other.name[5].ToString());
-        _HP -= result;
+        _HP -= int.Parse(other.name[5].ToString());
         await Task.Delay(millisecondsDelay);
         _ISAttacked = false;
     }
@@ -243,7 +241,7 @@ public class Enemy_6 : MonoBehaviour
             {
                 // New minions are instantiated every 5 s with no cap or pooling.
                 Rigidbody2D rigidbody2D_Entourage = Instantiate(Resources.Load("EnemyPrefab/Entourage") as GameObject).GetComponent<Rigidbody2D>();
-                rigidbody2D_Entourage.transform.position = transform.position + new Vector3(DistanceDeviation.x * i, -1f, 0f);
+                rigidbody2D_Entourage.transform.position = transform.position + new Vector3(DistanceDeviation.x * i, DistanceDeviation.y, 0f);
                 rigidbody2D_Entourage.gameObject.SetActive(true);
             }
             yield return new WaitForSeconds(5f);

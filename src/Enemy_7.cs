@@ -111,10 +111,8 @@ public class Enemy_7 : MonoBehaviour
 
         for (int i = 0; i < 5; i++)
         {
-            Rigidbody2D Bullet = Instantiate(Resources.Load("BulletPrefab/007Bullet") as GameObject).GetComponent<Rigidbody2D>();
-            _List_Bomb.Add(Bullet);
-            GameObject WarningArea = Instantiate(Resources.Load("BulletPrefab/WarningArea") as GameObject);
-            _List_WarningArea.Add(WarningArea);
+            _List_Bomb.Add(Instantiate(Resources.Load("BulletPrefab/007Bullet") as GameObject).GetComponent<Rigidbody2D>());
+            _List_WarningArea.Add(Instantiate(Resources.Load("BulletPrefab/WarningArea") as GameObject));
         }
         // 出場協程
         StartCoroutine(EnemyAppear());
@@ -283,8 +281,7 @@ public class Enemy_7 : MonoBehaviour
         _ISAttacked = true;
         // Same damage rule as the other enemies: the digit at index 5 of the dice name, parse
         // fails otherwise.
-        int result = int.Parse(other.name[5].ToString());
-        _HP -= result;
+        _HP -= int.Parse(other.name[5].ToString());
         await Task.Delay(millisecondsDelay);
         _ISAttacked = false;
     }

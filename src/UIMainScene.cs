@@ -95,8 +95,7 @@ public class UIMainScene : MonoBehaviour
         hpSlider.value = PlayerManager.PlayerManager.Instance.HP/10.0f;
         hpText.text = PlayerManager.PlayerManager.Instance.HP+"/10";
         bulletAmount.text = PlayerManager.PlayerManager.Instance.Link_Dice.Count+"/10";
-        // Casting to float avoids integer division. Without it, 4/10 would give 0 instead of 0.4.
-        bulletSlider.value = (float)PlayerManager.PlayerManager.Instance.Link_Dice.Count/10.0f;//似乎会自动转化为float
+        bulletSlider.value = PlayerManager.PlayerManager.Instance.Link_Dice.Count/10.0f;//似乎会自动转化为float
         skillAmount.text = PlayerManager.PlayerManager.Instance.RemainingSkillCount.ToString();
         BackGroundManager.BackGroundManager.Instance.SoundVolumn = soundSlider.value;
         // Death is checked first, so losing on the same frame as the final wave clears shows game

@@ -58,8 +58,7 @@ public class Wave : MonoBehaviour
         // before the next enemy is shown.
         for (int i = 0; i < 50; i++)
         {
-            GameObject tempObject = Instantiate(Resources.Load<GameObject>("Enemyprefab/GenerateSign"));
-            _List_GenerateSign.Add(tempObject);
+            _List_GenerateSign.Add(Instantiate(Resources.Load<GameObject>("Enemyprefab/GenerateSign")));
         }
 
         StartCoroutine(EnemyWave());

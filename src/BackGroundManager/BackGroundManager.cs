@@ -51,8 +51,7 @@ namespace BackGroundManager
             // Spawns 25 G items at the prefab's own position.
             for(int i=0;i<25;i++) 
             {
-                GameObject gameObject= Instantiate((GameObject)Resources.Load("DicePrefab/G"));
-                G.Add(gameObject);
+                G.Add(Instantiate((GameObject)Resources.Load("DicePrefab/G")));
             }
         }
 

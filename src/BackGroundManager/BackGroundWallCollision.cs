@@ -57,7 +57,7 @@ namespace BackGroundManager
 
                                 // The thrown die is replaced rather than reused, so a hit always
                                 // produces a fresh random face.
-                                GameObject.Destroy((LaunchedDice.FirstOrDefault(value => value == DiceList[index])).gameObject); // 销毁打中敌人后的骰子
+                                GameObject.Destroy(DiceList[index].gameObject); // 销毁打中敌人后的骰子
                                 LaunchedDice.Remove(DiceList[index]); // 移除目标骰子
 
                                 break;
@@ -85,7 +85,7 @@ namespace BackGroundManager
                                     DiceList[index].gameObject.SetActive(false); // 隐藏骰子
                                     // Clones are always destroyed on their first wall or enemy
                                     // contact, so they leave nothing behind to pick up.
-                                    GameObject.Destroy((CopiedObject.FirstOrDefault(value => value == DiceList[index])).gameObject); // 销毁骰子
+                                    GameObject.Destroy(DiceList[index].gameObject); // 销毁骰子
                                     CopiedObject.Remove(DiceList[index]); // 移除目标骰子
                                     break;
 
@@ -94,7 +94,7 @@ namespace BackGroundManager
                                 {
                                     DiceList[index].velocity = Vector2.zero;//静止移动
                                     DiceList[index].gameObject.SetActive(false); // 隐藏骰子
-                                    GameObject.Destroy((CopiedObject.FirstOrDefault(value => value == DiceList[index])).gameObject); // 销毁骰子
+                                    GameObject.Destroy(DiceList[index].gameObject); // 销毁骰子
                                     CopiedObject.Remove(DiceList[index]); // 移除目标骰子  
                                     break;
                                 }

@@ -56,7 +56,7 @@ namespace UIManager
             {
                 _Instance = this;
                 // Only the kept root makes the managers, so a duplicate leaves the global ones alone.
-                _UIManager = (new UIManager());
+                _UIManager = new UIManager();
                 _SceneControl = new SceneControl();
             }// 当单例对象为空时，执行if代码块
             else {
