@@ -58,7 +58,7 @@ public class Enemy_1 : MonoBehaviour
         ChasingPlayer();
         CheckHP();
     }
-    // 新增：Tag 为 Player 的对象一进入自己的物理碰撞体的同时调用 HurtPlayer 方法
+    // Tag 为 Player 的对象一进入自己的物理碰撞体的同时调用 HurtPlayer 方法
     async void OnTriggerEnter2D(Collider2D other)
     {
         CheckAttacked(other);
@@ -70,7 +70,7 @@ public class Enemy_1 : MonoBehaviour
             await HurtPlayer(1100);
         }
     }
-    // 新增：设置角色受伤间隔时间：在调用时将 _IsHurt 设置为 true 然后该方法延迟 1.1 秒再将 _IsHurt 设置为 false 
+    // 设置角色受伤间隔时间：在调用时将 _IsHurt 设置为 true 然后该方法延迟 1.1 秒再将 _IsHurt 设置为 false 
     private async Task HurtPlayer(int millisecondsDelay)
     {
         // The flag is set before the delay so that any touch during the next millisecondsDelay ms

@@ -24,7 +24,7 @@ public class Enemy_2 : MonoBehaviour
     private bool _ISAttacked;
     private bool _IsAttack;
     private bool _IsDead;
-    // 新增：创建一个用于存放子弹脚本的集合
+    // 创建一个用于存放子弹脚本的集合
     private List<Rigidbody2D> _List_Bullet = new List<Rigidbody2D>();
     private Rigidbody2D _EnemyRigidbody2D;
     private Animator _EnemyAnimator;
@@ -38,7 +38,7 @@ public class Enemy_2 : MonoBehaviour
     private void Start()
     {
         _PlayerTransform = PlayerManager.PlayerManager.Instance.PlayerTransform;
-        // 新增：创建一定数量的子弹
+        // 创建一定数量的子弹
         for (int i = 0; i < 8; i++)
         {
             // The prefab must exist under Resources/BulletPrefab and carry a Rigidbody2D, or this
@@ -162,7 +162,7 @@ public class Enemy_2 : MonoBehaviour
         }
     }
 
-    // 新增死亡动画帧事件，检查周围是否有角色，如果有则进行伤害
+    // 死亡动画帧事件，检查周围是否有角色，如果有则进行伤害
     private void AnimationEventDeath()
     {
         // The death event also deals one damage if the player is within 1.5 units.
@@ -220,7 +220,7 @@ public class Enemy_2 : MonoBehaviour
         _EnemySpriteRenderer.color = startColor;
         _IsDead = false;
     }
-    // 新增：敌人子弹攻击
+    // 敌人子弹攻击
     private IEnumerator EnemyAttack()
     {
         if (_PursuitVector.x < 0)

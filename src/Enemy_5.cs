@@ -29,7 +29,7 @@ public class Enemy_5 : MonoBehaviour
     private bool _ISAttacked;
     private bool _IsAttack;
     private bool _IsDead;
-    // 新增：创建一个用于存放子弹脚本的集合
+    // 创建一个用于存放子弹脚本的集合
     private List<Rigidbody2D> _List_Bullet = new List<Rigidbody2D>();
     private Rigidbody2D _EnemyRigidbody2D;
     private Animator _EnemyAnimator;
@@ -43,7 +43,7 @@ public class Enemy_5 : MonoBehaviour
     private void Start()
     {
         _PlayerTransform = PlayerManager.PlayerManager.Instance.PlayerTransform;
-        // 新增：创建五十个子弹
+        // 创建五十个子弹
         for (int i = 0; i < 50; i++)
         {
             _List_Bullet.Add(Instantiate(Resources.Load("BulletPrefab/005Bullet") as GameObject).GetComponent<Rigidbody2D>());
@@ -136,7 +136,7 @@ public class Enemy_5 : MonoBehaviour
         await Task.Delay(millisecondsDelay);
         _ISAttacked = false;
     }
-    // 新增：子弹攻击模式（二）
+    // 子弹攻击模式（二）
     private void AnimationEventAttackTwo()
     {
         // The rotation keeps building: the nth bullet adds n more quarter turns. The totals are 0,
@@ -164,7 +164,7 @@ public class Enemy_5 : MonoBehaviour
                 return;
         }
     }
-    // 新增子弹攻击模式（一）
+    // 子弹攻击模式（一）
     private void AnimationEventAttackOne()
     {
         // Same build-up as pattern two, starting from straight up: up, left, right and down.
@@ -229,7 +229,7 @@ public class Enemy_5 : MonoBehaviour
         _EnemySpriteRenderer.color = startColor;
         _IsDead = false;
     }
-    // 新增：敌人子弹攻击
+    // 敌人子弹攻击
     private IEnumerator EnemyAttack()
     {
         if (_PursuitVector.x < 0)
