@@ -70,93 +70,17 @@ public class Wave : MonoBehaviour
     /// </summary>
     void Generate(List<Vector2> ListVector2)
     {
-        int listLength = ListVector2.Count;
-        // Sum of all counts, used as the total number of iterations across the blocks.
-        float generateCount = 0;
-        for (int i = 0; i < listLength; i++)
+        // Entries spawn in list order, each one's count in turn, however many entries the wave has.
+        foreach (Vector2 entry in ListVector2)
         {
-            generateCount += ListVector2[i].y;
-        }
-
-
-        // The running sums of the counts pick the entry for index i, so entries spawn in list
-        // order. Up to six entries are read, and every branch indexes all earlier entries.
-        for (int i = 0; i < generateCount; i++)
-        {
-            if (i < ListVector2[0].y)
+            for (int i = 0; i < entry.y; i++)
             {
                 // The prefab path is built from x, so (3,4) loads "EnemyPrefab/Enemy_3".
-                var tempObject = Instantiate(Resources.Load<GameObject>("EnemyPrefab/Enemy_" + ListVector2[0].x));
+                var tempObject = Instantiate(Resources.Load<GameObject>("EnemyPrefab/Enemy_" + entry.x));
                 if (!ChangeStatu)
                 {
                     // The int overload of Random.Range excludes the upper bound, so 0..4 picks one
                     // of the four fixed locations.
-                    tempObject.transform.position = _List_GenerateLocation[UnityEngine.Random.Range(0, 4)];
-                }
-                else
-                {
-                    tempObject.transform.position = new Vector2(UnityEngine.Random.Range(-14f, 14f), UnityEngine.Random.Range(-7f, 4f));
-                }
-                _List_Enemy.Add(tempObject);
-            }
-            else if (i < ListVector2[0].y + ListVector2[1].y)
-            {
-                var tempObject = Instantiate(Resources.Load<GameObject>("EnemyPrefab/Enemy_" + ListVector2[1].x));
-                if (!ChangeStatu)
-                {
-                    tempObject.transform.position = _List_GenerateLocation[UnityEngine.Random.Range(0, 4)];
-                }
-                else
-                {
-                    tempObject.transform.position = new Vector2(UnityEngine.Random.Range(-14f, 14f), UnityEngine.Random.Range(-7f, 4f));
-                }
-                _List_Enemy.Add(tempObject);
-            }
-            else if (i < ListVector2[0].y + ListVector2[1].y + ListVector2[2].y)
-            {
-                var tempObject = Instantiate(Resources.Load<GameObject>("EnemyPrefab/Enemy_" + ListVector2[2].x));
-                if (!ChangeStatu)
-                {
-                    tempObject.transform.position = _List_GenerateLocation[UnityEngine.Random.Range(0, 4)];
-                }
-                else
-                {
-                    tempObject.transform.position = new Vector2(UnityEngine.Random.Range(-14f, 14f), UnityEngine.Random.Range(-7f, 4f));
-                }
-                _List_Enemy.Add(tempObject);
-            }
-
-            else if (i < ListVector2[0].y + ListVector2[1].y + ListVector2[2].y + ListVector2[3].y)
-            {
-                var tempObject = Instantiate(Resources.Load<GameObject>("EnemyPrefab/Enemy_" + ListVector2[3].x));
-                if (!ChangeStatu)
-                {
-                    tempObject.transform.position = _List_GenerateLocation[UnityEngine.Random.Range(0, 4)];
-                }
-                else
-                {
-                    tempObject.transform.position = new Vector2(UnityEngine.Random.Range(-14f, 14f), UnityEngine.Random.Range(-7f, 4f));
-                }
-                _List_Enemy.Add(tempObject);
-            }
-            else if (i < ListVector2[0].y + ListVector2[1].y + ListVector2[2].y + ListVector2[3].y + ListVector2[4].y)
-            {
-                var tempObject = Instantiate(Resources.Load<GameObject>("EnemyPrefab/Enemy_" + ListVector2[4].x));
-                if (!ChangeStatu)
-                {
-                    tempObject.transform.position = _List_GenerateLocation[UnityEngine.Random.Range(0, 4)];
-                }
-                else
-                {
-                    tempObject.transform.position = new Vector2(UnityEngine.Random.Range(-14f, 14f), UnityEngine.Random.Range(-7f, 4f));
-                }
-                _List_Enemy.Add(tempObject);
-            }
-            else if (i < ListVector2[0].y + ListVector2[1].y + ListVector2[2].y + ListVector2[3].y + ListVector2[4].y + ListVector2[5].y)
-            {
-                var tempObject = Instantiate(Resources.Load<GameObject>("EnemyPrefab/Enemy_" + ListVector2[5].x));
-                if (!ChangeStatu)
-                {
                     tempObject.transform.position = _List_GenerateLocation[UnityEngine.Random.Range(0, 4)];
                 }
                 else
